@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public enum MenuState { LevelSelect, Game }
+
+public class Menu : MonoBehaviour
+{
+    public static Menu Instance;
+
+    public MenuState state;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+}

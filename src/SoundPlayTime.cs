@@ -1,0 +1,1 @@
+public enum SoundPlayTime { ByTime, OptimalRendering, Death }
