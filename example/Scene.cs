@@ -15,10 +15,7 @@ public static class Scene
         for (string line; (line = Console.ReadLine()) != null;) Input(line);
     }
 
-    /// <summary>
-    /// Handles one line: OBJECT METHOD [VALUE] clicks an active object, a number plays that many
-    /// seconds.
-    /// </summary>
+    // OBJECT METHOD [VALUE] clicks an active object; a number plays that many seconds.
     public static void Input(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -64,10 +61,11 @@ public static class Scene
         lent.lines = new PetardLine[4];
         for (int i = 0; i < lent.lines.Length; i++)
         {
+            var explosion = Hidden("Boom" + (i + 1));
+            explosion.AddComponent<ParticleSystem>();
+            Sound(explosion, SoundPlayTime.ByTime, "boom").playFromStart = true;
             lent.lines[i] = new GameObject("Line" + (i + 1)).AddComponent<PetardLine>();
-            lent.lines[i].explosion = Hidden("Boom" + (i + 1));
-            lent.lines[i].explosion.AddComponent<ParticleSystem>();
-            Sound(lent.lines[i].explosion, SoundPlayTime.ByTime, "boom").playFromStart = true;
+            lent.lines[i].explosion = explosion;
         }
         return fuse;
     }

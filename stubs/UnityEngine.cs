@@ -76,18 +76,13 @@ public class GameObject : Object
 
     public void SendMessage(string methodName, object value = null)
     {
-        var receivers = components.Where(c => Method(c, methodName) != null).ToList();
-        if (receivers.Count == 0) Debug.LogError($"SendMessage {methodName} has no receiver!");
-        foreach (var c in receivers) Call(c, methodName, value == null ? null : new[] { value });
+        foreach (var c in components.ToArray()) Call(c, methodName, value == null ? null : new[] { value });
     }
 
-    /// <summary>Forgets the scene built before, as loading another scene does.</summary>
+    // Forgets the scene built before, as loading another scene does.
     public static void Unload() => scene.Clear();
 
-    /// <summary>
-    /// Runs one frame: Awake and OnEnable for objects active for the first time, then Start once
-    /// and Update on the enabled components of active objects.
-    /// </summary>
+    // One frame: Awake and OnEnable where an object is active the first time, then Start and Update.
     public static void Frame(float deltaTime)
     {
         Time.deltaTime = deltaTime;
@@ -114,14 +109,11 @@ public class GameObject : Object
 
     private static bool Live(Component c) => !(c is Behaviour b) || b.enabled;
 
-    private static MethodInfo Method(Component c, string name) =>
-        c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-
     private static void Call(Component c, string name, object[] args = null)
     {
         try
         {
-            Method(c, name)?.Invoke(c, args);
+            c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(c, args);
         }
         catch (TargetInvocationException e)
         {
@@ -158,7 +150,7 @@ public class AudioSource : Behaviour
         Debug.Log($"{gameObject.name} {what} {clip?.name}{(looping ? " (loop)" : "")}{(mute ? " (muted)" : "")}");
 }
 
-/// <summary>Counts its particles: emitted at a fixed rate from Play until duration or Stop.</summary>
+// Draws nothing but counts its particles, emitted at a fixed rate from Play until duration or Stop.
 public class ParticleSystem : Component
 {
     private const float Rate = 10;
@@ -197,14 +189,13 @@ public class ParticleSystem : Component
         ages.RemoveAll(age => age >= startLifetime);
         if (!emitting) return;
         time = Math.Min(time + Time.deltaTime, duration);
-        for (; emitted < time * Rate; emitted++) ages.Add(0);
+        for (; emitted <= time * Rate; emitted++) ages.Add(0);
         if (time >= duration) Stop();
     }
 }
 
 public static class Resources
 {
-    /// <summary>One AudioClip a file under Resources/PATH beside the program.</summary>
     public static Object[] LoadAll(string path) =>
         Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", path))
             .Select(f => new AudioClip { name = Path.GetFileNameWithoutExtension(f) }).ToArray();
