@@ -18,8 +18,9 @@ public class PlaySound : MonoBehaviour {
 	private bool canPlay = true;
 	
 	void OnEnable () {
-		// OnEnable runs before Start, so the played flag keeps one-shot clips from playing twice.
-		if (playFromStart) { PlaySounds (); }
+		// On the first enable ac is still null (OnEnable runs before Start), so Start plays the clips;
+		// on later enables the played flag keeps one-shot clips from playing again.
+		if (playFromStart && ac) { PlaySounds (); }
 	}
 	
 	// Use this for initialization

@@ -131,6 +131,13 @@ public class GameTests
     }
 
     [Fact]
+    public void BurntFusePlaysEachExplosionOnce()
+    {
+        Start();
+        Assert.Equal(4, Do("LevelSelect LoadLevel", "0.02", "Fuse Play", "8").Count(line => line == "Audio plays boom"));
+    }
+
+    [Fact]
     public void ByTimePlaysEveryDelayUntilDurationAndAgainAfterReset()
     {
         Start();
