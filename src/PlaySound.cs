@@ -10,8 +10,8 @@ public class PlaySound : MonoBehaviour {
 	private bool played;
 	public bool playOneTime = true;
 	private bool soundPlayed;
-	private int _numberOfParticles;
-	private int prevPartCnt;
+	private int prevParticleCount;
+	private int particleCount;
 	private float timer;
 	private float durationTimer;
 	public bool durationPlayed;
@@ -48,19 +48,19 @@ public class PlaySound : MonoBehaviour {
 			 
 			// OptimalRendering plays when the particle count falls; Death plays when it rises.
 			if (soundPlayTime == SoundPlayTime.OptimalRendering) {
-				prevPartCnt = particleSystem.particleCount; 
-				if (prevPartCnt < _numberOfParticles) {
+				particleCount = particleSystem.particleCount; 
+				if (particleCount < prevParticleCount) {
 					PlaySounds ();
 				} 
-				_numberOfParticles = prevPartCnt; 
+				prevParticleCount = particleCount; 
 			}
 		
 			if (soundPlayTime == SoundPlayTime.Death) { 
-				prevPartCnt = particleSystem.particleCount;
-				if (prevPartCnt > _numberOfParticles) {
+				particleCount = particleSystem.particleCount;
+				if (particleCount > prevParticleCount) {
 					PlaySounds ();
 				} 
-				_numberOfParticles = prevPartCnt;
+				prevParticleCount = particleCount;
 			}
 		
 			if (soundPlayTime == SoundPlayTime.ByTime) {
