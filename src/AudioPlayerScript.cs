@@ -40,8 +40,7 @@ public class AudioPlayerScript : MonoBehaviour
     /// </summary>
     private void GetAllSounds()
     {
-        var _sounds = Resources.LoadAll("Sounds");
-        foreach (var sound in _sounds)
+        foreach (var sound in Resources.LoadAll("Sounds"))
         {
             var clip = (AudioClip) sound;
             sounds.Add(clip.name, clip);
