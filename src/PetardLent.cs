@@ -11,7 +11,7 @@ public class PetardLent : MonoBehaviour
     public UI2DSprite fuseSprite;
     private bool isPlay;
     public AudioClip fuseSound;
-    private float tmpTimer;
+    private float timeLeft;
     private float boomDeltaTime;
 
     private TweenPosition moveScript;
@@ -20,7 +20,7 @@ public class PetardLent : MonoBehaviour
     {
         fuseSprite = GetComponent<UI2DSprite>();
         moveScript = GetComponentInChildren<TweenPosition>();
-        tmpTimer = timer;
+        timeLeft = timer;
         // Spreads the line explosions over all but the last 1.1 s, e.g. 7 s and 4 lines gives
         // 1.475 s per line.
         boomDeltaTime = (timer - 1.1f) / lines.Length;
@@ -37,19 +37,19 @@ public class PetardLent : MonoBehaviour
 
     void UpdateTimer()
     {
-        tmpTimer -= Time.deltaTime;
+        timeLeft -= Time.deltaTime;
         // Clamping keeps fillAmount within 0..1 and lets the exact zero test below succeed.
-        tmpTimer = Mathf.Clamp(tmpTimer, 0, timer);
-        fuseSprite.fillAmount = tmpTimer / timer;
-        // Stop resets tmpTimer to timer, so the check below fires no extra line in the same frame.
-        if (tmpTimer == 0)
+        timeLeft = Mathf.Clamp(timeLeft, 0, timer);
+        fuseSprite.fillAmount = timeLeft / timer;
+        // Stop resets timeLeft to timer, so the check below fires no extra line in the same frame.
+        if (timeLeft == 0)
         {
             Stop();
         }
 
         // At most one line explodes per frame, e.g. with 4 lines at 5.9, 4.425, 2.95 and 1.475 s
         // remaining.
-        if (tmpTimer <= (boomDeltaTime*(lines.Length - currentLine)))
+        if (timeLeft <= (boomDeltaTime*(lines.Length - currentLine)))
         {
             PlayEffect();
         }
@@ -83,7 +83,7 @@ public class PetardLent : MonoBehaviour
             sparksObject.SetActive(false);
             moveScript.enabled = false;
             moveScript.ResetToBeginning();
-            tmpTimer = timer;
+            timeLeft = timer;
             fuseSprite.fillAmount = 1f;
             AudioPlayerScript.Instance.StopLoopSound();
             currentLine = 0;
